@@ -49,6 +49,8 @@ public class ADSManager : MonoBehaviour
             // Starting in the failed state lets the first check at 0.5 s issue a load right away.
             interState = interstitialState.failed;
             vidoState = videoState.failed;
+            AdManager.InterstitialAdCompleted += SetInstertitialClosed;
+            AdManager.RewardedAdCompleted += SetRewardedVideoClosed;
             StartRequestADS();
         }
 

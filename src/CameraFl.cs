@@ -21,9 +21,7 @@ public class CameraFl : MonoBehaviour {
     Ray ray = new Ray(Vector3.zero, Vector3.zero);
     bool bShowNomalMat;
     void FixedUpdate () {
-        // The lerp factor grows with Time.fixedTime and clamps at 1, so following turns into
-        // snapping as the run goes on.
-        transform.position = Vector3.Lerp(transform.position,RoleBody._instance.transform.position,fFlSpeed*Time.fixedTime);
+        transform.position = Vector3.Lerp(transform.position,RoleBody._instance.transform.position,fFlSpeed*Time.fixedDeltaTime);
    
         // A line from the camera to the look point that hits road means the road hides the player,
         // so the map is switched to see-through.
