@@ -40,7 +40,7 @@ public class GameTests
 
     static void CrashOffRoad()
     {
-        RoleController._instance.transform.position = new Vector3(50, 0, 0);
+        RoleController._instance.transform.position = new Vector3(50, -30, 0);
         Run(1);
     }
 
@@ -75,7 +75,7 @@ public class GameTests
         Assert.True(Car.position.x > 0.2f);
         Assert.True(Physics.Linecast(Car.position + Vector3.up, Car.position - Vector3.up, out RaycastHit hit));
         Assert.Equal(hit.point.y + 0.02f, Car.position.y, 3);
-        Assert.True(Vector3.Distance(CameraFl._instance.transform.position, Car.position) < 1.5f);
+        Assert.InRange(Vector3.Distance(CameraFl._instance.transform.position, Car.position), 0.3f, 1.5f);
         Assert.True(CameraFl._instance.transform.position.z > 0.5f);
     }
 
@@ -209,15 +209,20 @@ public class GameTests
         Assert.All(body.pss, ps => Assert.Equal(body.colorSmokePSEFXs[3], ps.main.startColor));
     }
 
-    [Fact]
-    public void SoundEffects_PlayAndGoBackToPoolAfterTheirTime()
+    void PlayEachSoundEffect()
     {
-        Run(1);
         AudioManager._instance.Spawn2DAudio(PoolNames.AUDIO_GETDIAMOND);
         AudioManager._instance.Spawn2DAudioSetDelTime(PoolNames.AUDIO_DEADSTART, 0.1f);
         scene.uiIndexSound.PlayIndexSound(1);
         scene.objRestartButton.SendMessage("OnClick");
         PoolsManager.POOL_OBJS.Spawn(PoolNames.EFX_DEAD, Vector3.zero, Quaternion.identity);
+    }
+
+    [Fact]
+    public void SoundEffects_PlayAndGoBackToPoolAfterTheirTime()
+    {
+        Run(1);
+        PlayEachSoundEffect();
         Run(1);
         Assert.Subset(PlayingClips().ToHashSet(), new HashSet<string> { "GetDiamond", "DeadStart", "Swipe", "UIClick", "Boom" });
         Run(5);
@@ -232,11 +237,7 @@ public class GameTests
     {
         PlayerPrefs.SetInt("bIsAudio", 0);
         Run(1);
-        AudioManager._instance.Spawn2DAudio(PoolNames.AUDIO_GETDIAMOND);
-        AudioManager._instance.Spawn2DAudioSetDelTime(PoolNames.AUDIO_DEADSTART, 0.1f);
-        scene.uiIndexSound.PlayIndexSound(1);
-        scene.objRestartButton.SendMessage("OnClick");
-        PoolsManager.POOL_OBJS.Spawn(PoolNames.EFX_DEAD, Vector3.zero, Quaternion.identity);
+        PlayEachSoundEffect();
         scene.music.PlayMusic();
         Run(1);
         Assert.Empty(PlayingClips());

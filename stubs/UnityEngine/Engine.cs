@@ -71,7 +71,7 @@ namespace UnityEngine
         internal static void Schedule(Object owner, Action action, float fDelay, float fRepeat) =>
             invocations.Add(new Invocation { owner = owner, action = action, fDue = Time.time + fDelay, fRepeat = fRepeat });
 
-        internal static IEnumerable<T> Active<T>() =>
+        internal static List<T> Active<T>() =>
             objects.Where(obj => obj.activeInHierarchy).SelectMany(obj => obj.components.OfType<T>()).ToList();
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace UnityEngine
         /// </summary>
         static void CheckTriggers()
         {
-            List<SphereCollider> spheres = Active<SphereCollider>().ToList();
+            List<SphereCollider> spheres = Active<SphereCollider>();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < spheres.Count; i++)
             {
