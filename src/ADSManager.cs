@@ -83,7 +83,8 @@ public class ADSManager : MonoBehaviour
     }
     private void OnDestroy()
     {
-        AdManager.DestroyBannerAd();
+        if (_instance == this)
+            AdManager.DestroyBannerAd();
     }
     void CheckInterstitial()
     {

@@ -19,7 +19,7 @@ public class CameraFl : MonoBehaviour {
     RaycastHit hit;
 
     Ray ray = new Ray(Vector3.zero, Vector3.zero);
-    bool bShowNomalMat;
+    bool bShowNomalMat = true;
     void FixedUpdate () {
         transform.position = Vector3.Lerp(transform.position,RoleBody._instance.transform.position,fFlSpeed*Time.fixedDeltaTime);
    

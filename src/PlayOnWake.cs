@@ -28,7 +28,7 @@ public class PlayOnWake : MonoBehaviour
             audioSource.maxDistance = fMaxDistance;
             audioSource.Play();
 
-            tranT.gameObject.GetComponent<DelKeepClip>().SetDelTime(audioSource.clip.length);
+            tranT.gameObject.GetComponent<DelKeepClip>().SetDelTime(audioSource.clip.length / Mathf.Abs(Pitch));
         }
     }
 }

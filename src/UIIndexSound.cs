@@ -25,7 +25,7 @@ public class UIIndexSound : MonoBehaviour
             audioSource.clip = UIAUDIO[nIndex];
             audioSource.Play();
             // The object is despawned when the clip ends.
-            tranT.gameObject.GetComponent<DelKeepClip>().SetDelTime(audioSource.clip.length);
+            tranT.gameObject.GetComponent<DelKeepClip>().SetDelTime(audioSource.clip.length / Mathf.Abs(Pitch));
         }
 
     }

@@ -25,7 +25,7 @@ public class UISound : MonoBehaviour
             audioSource.pitch = Pitch;
             audioSource.loop = false;
             audioSource.Play();
-            tranT.gameObject.GetComponent<DelKeepClip>().SetDelTime(audioSource.clip.length);
+            tranT.gameObject.GetComponent<DelKeepClip>().SetDelTime(audioSource.clip.length / Mathf.Abs(Pitch));
         }
     }
     

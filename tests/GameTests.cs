@@ -333,5 +333,8 @@ public class GameTests
         scene.ads.ShowInterstitial();
         Assert.Equal(ADSManager.interstitialState.closed, scene.ads.interState);
         Assert.Equal(ADSManager.interstitialState.loading, second.interState);
+        Run(480);
+        Object.Destroy(second.gameObject);
+        Assert.True(AdManager.bBannerShown);
     }
 }
