@@ -30,7 +30,7 @@ public class AudioManager : MonoBehaviour
     {
         if (GameRunManager.bIsSound)
         {
-            Transform tranT = PoolsManager.POOL_OBJS.Spawn(strPoolname, new Vector3(0, 0, 0), Quaternion.identity);
+            Transform tranT = PoolsManager.POOL_OBJS.Spawn(strPoolname, Vector3.zero, Quaternion.identity);
             AudioSource audioSource1 = tranT.GetComponent<AudioSource>();
             audioSource1.Play();
             tranT.gameObject.GetComponent<DelKeepClip>().SetDelTime(audioSource1.clip.length);
@@ -46,7 +46,7 @@ public class AudioManager : MonoBehaviour
     {
         if (GameRunManager.bIsSound)
         {
-            Transform tranT = PoolsManager.POOL_OBJS.Spawn(strPoolname, new Vector3(0, 0, 0), Quaternion.identity);
+            Transform tranT = PoolsManager.POOL_OBJS.Spawn(strPoolname, Vector3.zero, Quaternion.identity);
             AudioSource audioSource1 = tranT.GetComponent<AudioSource>();
             audioSource1.Play();
             tranT.gameObject.GetComponent<DelKeepClip>().SetDelTime(fDelTime);

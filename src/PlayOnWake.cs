@@ -19,7 +19,7 @@ public class PlayOnWake : MonoBehaviour
         // must be within AUDIO.
         if (AUDIO.Length > 0&& GameRunManager.bIsSound)
         {
-            tranT = PoolsManager.POOL_OBJS.Spawn("Dead", transform.position, Quaternion.identity);
+            tranT = PoolsManager.POOL_OBJS.Spawn(PoolNames.AUDIO_DEAD, transform.position, Quaternion.identity);
             audioSource = tranT.GetComponent<AudioSource>();
             audioSource.volume = Volume;
             audioSource.pitch = Pitch;

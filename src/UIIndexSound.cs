@@ -17,7 +17,7 @@ public class UIIndexSound : MonoBehaviour
     {
         if (UIAUDIO.Length > 0 && GameRunManager.bIsSound)
         {
-            tranT = PoolsManager.POOL_OBJS.Spawn("Dead", new Vector3(0, 0, 0), Quaternion.identity);
+            tranT = PoolsManager.POOL_OBJS.Spawn(PoolNames.AUDIO_DEAD, Vector3.zero, Quaternion.identity);
             audioSource = tranT.GetComponent<AudioSource>();
             audioSource.volume = Volume;
             audioSource.pitch = Pitch;

@@ -19,7 +19,7 @@ public class UISound : MonoBehaviour
     {
         if (GameRunManager.bIsSound)
         {
-            tranT = PoolsManager.POOL_OBJS.Spawn("UIClick", new Vector3(0, 0, 0), Quaternion.identity);
+            tranT = PoolsManager.POOL_OBJS.Spawn(PoolNames.UICLICK, Vector3.zero, Quaternion.identity);
             audioSource = tranT.GetComponent<AudioSource>();
             audioSource.volume = Volume;
             audioSource.pitch = Pitch;
