@@ -31,9 +31,9 @@ public class AudioManager : MonoBehaviour
         if (GameRunManager.bIsSound)
         {
             Transform tranT = PoolsManager.POOL_OBJS.Spawn(strPoolname, Vector3.zero, Quaternion.identity);
-            AudioSource audioSource1 = tranT.GetComponent<AudioSource>();
-            audioSource1.Play();
-            tranT.gameObject.GetComponent<DelKeepClip>().SetDelTime(audioSource1.clip.length);
+            AudioSource audioSource = tranT.GetComponent<AudioSource>();
+            audioSource.Play();
+            tranT.gameObject.GetComponent<DelKeepClip>().SetDelTime(audioSource.clip.length);
         }
 
     }
@@ -47,8 +47,8 @@ public class AudioManager : MonoBehaviour
         if (GameRunManager.bIsSound)
         {
             Transform tranT = PoolsManager.POOL_OBJS.Spawn(strPoolname, Vector3.zero, Quaternion.identity);
-            AudioSource audioSource1 = tranT.GetComponent<AudioSource>();
-            audioSource1.Play();
+            AudioSource audioSource = tranT.GetComponent<AudioSource>();
+            audioSource.Play();
             tranT.gameObject.GetComponent<DelKeepClip>().SetDelTime(fDelTime);
         }
     }

@@ -539,10 +539,9 @@ public class CreateMap : MonoBehaviour
     /// </summary>
     void RndCreateDiamond(Vector3 vecPos, Vector3 vecLookPos)
     {
-        Transform use;
-        use = PoolsManager.POOL_OBJS.Spawn(PoolNames.Item_Diamond, vecPos, Quaternion.identity);
-        use.LookAt(vecLookPos);
-        use.GetComponent<Diamond>().ChangePos();
+        Transform transDiamond = PoolsManager.POOL_OBJS.Spawn(PoolNames.Item_Diamond, vecPos, Quaternion.identity);
+        transDiamond.LookAt(vecLookPos);
+        transDiamond.GetComponent<Diamond>().ChangePos();
     }
 
     #endregion
